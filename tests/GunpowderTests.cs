@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using CompilerGenerated;
+using Xunit;
+
+// One class: the Unity stand-in's state is static, so these must not run at once.
+public class GunpowderTests {
+
+	// Runs a Gunpowder subclass through the example's host and gives the lines it logged.
+	static string[] run (Type specs) {
+		var log = new StringWriter();
+		var console = Console.Out;
+		Console.SetOut(log);
+		try {
+			Program.Run(specs);
+		} finally {
+			Console.SetOut(console);
+		}
+		return log.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
+	}
+
+	[Fact]
+	public void SpecsPass () {
+		Assert.StartsWith("PASS: 47 specs, 0 failures, 0 pending", run(typeof(Specs))[^1]);
+	}
+
+	public class FailingSteps : Gunpowder {
+		public override void run () {
+			describe("steps", new SpecBlock(delegate () {
+				it("fail", new SpecBlock(delegate () {
+					move("left", 100, new ExpectationBlock(delegate () {
+						return expect(1).toEqual(2);
+					}));
+					pressKey("h", 100, new ExpectationBlock(delegate () {
+						return expect(true).not().toBeTruthy();
+					}));
+					waits(100, new ExpectationBlock(delegate () {
+						return expect(null).toExist();
+					}));
+				}));
+			}));
+		}
+	}
+
+	[Fact]
+	public void FailuresInsideStepsAreCountedAndLogged () {
+		var lines = run(typeof(FailingSteps));
+		Assert.Equal(new[] {
+			"steps > fail > expected 1 to equal 2",
+			"steps > fail > expected True not to be truthy",
+			"steps > fail > expected  to exist",
+		}, lines[..3]);
+		Assert.StartsWith("FAIL: 1 specs, 3 failures, 0 pending", lines[3]);
+	}
+}
