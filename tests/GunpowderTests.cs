@@ -29,10 +29,10 @@ public class GunpowderTests {
 			describe("steps", new SpecBlock(delegate () {
 				it("fail", new SpecBlock(delegate () {
 					move("left", 100, new ExpectationBlock(delegate () {
-						return expect(1).toEqual(2);
+						return expect(find("player")).not().toHavePosition(1.6f, 0.5f, -13.5f, 0.15f);
 					}));
 					pressKey("h", 100, new ExpectationBlock(delegate () {
-						return expect(true).not().toBeTruthy();
+						return expect(find("box")).not().toBeHidden();
 					}));
 					waits(100, new ExpectationBlock(delegate () {
 						return expect(null).toExist();
@@ -42,12 +42,13 @@ public class GunpowderTests {
 		}
 	}
 
+	// Each step's block fails, the move's only when the player moved half a unit and the pressKey's only when h hid the box.
 	[Fact]
 	public void FailuresInsideStepsAreCountedAndLogged () {
 		var lines = run(typeof(FailingSteps));
 		Assert.Equal(new[] {
-			"steps > fail > expected 1 to equal 2",
-			"steps > fail > expected True not to be truthy",
+			"steps > fail > expected UnityEngine.GameObject not to have position 1.6, 0.5, -13.5",
+			"steps > fail > expected UnityEngine.GameObject not to be hidden",
 			"steps > fail > expected  to exist",
 		}, lines[..3]);
 		Assert.StartsWith("FAIL: 1 specs, 3 failures, 0 pending", lines[3]);
