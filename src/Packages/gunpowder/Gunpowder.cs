@@ -66,15 +66,20 @@ public class Gunpowder : MonoBehaviour {
 	}
 
 	public void it (string description, SpecBlock block) {
-		specs.Add(new Spec { suite = suite, description = description, block = () => block() });
+		add(description, () => block());
 	}
 
 	public void it (string description, ExpectationBlock block) {
-		specs.Add(new Spec { suite = suite, description = description, block = () => block() });
+		add(description, () => block());
 	}
 
 	public void it (string description) {
-		specs.Add(new Spec { suite = suite, description = description });
+		add(description, null);
+	}
+
+	// A spec with no block is pending.
+	void add (string description, System.Action block) {
+		specs.Add(new Spec { suite = suite, description = description, block = block });
 	}
 
 	public void xit (string description, System.Delegate block) {
