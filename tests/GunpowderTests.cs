@@ -39,18 +39,23 @@ public class GunpowderTests {
 					}));
 				}));
 			}));
+			it("fails outside any describe", new ExpectationBlock(delegate () {
+				return expect(null).toExist();
+			}));
 		}
 	}
 
-	// Each step's block fails, the move's only when the player moved half a unit and the pressKey's only when h hid the box.
+	// Each step's block fails, the move's only when the player moved half a unit and the pressKey's only when h hid the box;
+	// a spec outside any describe logs its failure without a path.
 	[Fact]
-	public void FailuresInsideStepsAreCountedAndLogged () {
+	public void FailuresInsideStepsAndOutsideAnyDescribeAreCountedAndLogged () {
 		var lines = run(typeof(FailingSteps));
 		Assert.Equal(new[] {
 			"steps > fail > expected UnityEngine.GameObject not to have position 1.6, 0.5, -13.5",
 			"steps > fail > expected UnityEngine.GameObject not to be hidden",
 			"steps > fail > expected  to exist",
-		}, lines[..3]);
-		Assert.StartsWith("FAIL: 1 specs, 3 failures, 0 pending", lines[3]);
+			"fails outside any describe > expected  to exist",
+		}, lines[..4]);
+		Assert.StartsWith("FAIL: 2 specs, 4 failures, 0 pending", lines[4]);
 	}
 }

@@ -166,7 +166,7 @@ public class Gunpowder : MonoBehaviour {
 	}
 
 	void fail (string failure) {
-		var message = current.suite.path + " > " + current.description + " > " + failure;
+		var message = (current.suite == null ? "" : current.suite.path + " > ") + current.description + " > " + failure;
 		failedExpectations.Push(message);
 		failCount++;
 		Debug.Log(message);
