@@ -130,45 +130,45 @@ public class Specs : Gunpowder {
 
 		describe("toHavePosition", new SpecBlock(delegate () {
 			it("has the correct position", new SpecBlock(delegate () {
-				((GameObject)find("box").gameObject()).transform.position = new Vector3 (1, 2, 3);
+				find("box").gameObject().transform.position = new Vector3 (1, 2, 3);
 				expect (match(find("box")).toHavePosition(1, 2, 3)).toPass();
 				expect (match(find("box")).toHavePosition(3, 2, 1)).toFail();
 			}));
 
 			it("does not have the correct position", new SpecBlock(delegate () {
-				((GameObject)find("box").gameObject()).transform.position = new Vector3 (1, 2, 3);
+				find("box").gameObject().transform.position = new Vector3 (1, 2, 3);
 				expect (match(find("box")).not().toHavePosition(3, 2, 1)).toPass();
 				expect (match(find("box")).not().toHavePosition(1, 2, 3)).toFail();
 			}));
 		}));
 		describe("toBeVisible", new SpecBlock(delegate () {
 			it("is visible", new SpecBlock(delegate () {
-				((GameObject)find("ball").gameObject()).renderer.enabled = true;
+				find("ball").gameObject().renderer.enabled = true;
 				expect (match(find("ball")).toBeVisible()).toPass();
-				((GameObject)find("ball").gameObject()).renderer.enabled = false;
+				find("ball").gameObject().renderer.enabled = false;
 				expect (match(find("ball")).toBeVisible()).toFail();
 			}));
 
 			it("is not visible", new SpecBlock(delegate () {
-				((GameObject)find("ball").gameObject()).renderer.enabled = false;
+				find("ball").gameObject().renderer.enabled = false;
 				expect (match(find("ball")).not().toBeVisible()).toPass();
-				((GameObject)find("ball").gameObject()).renderer.enabled = true;
+				find("ball").gameObject().renderer.enabled = true;
 				expect (match(find("ball")).not().toBeVisible()).toFail();
 			}));
 		}));
 
 		describe("toBeHidden", new SpecBlock(delegate () {
 			it("is hidden", new SpecBlock(delegate () {
-				((GameObject)find("box").gameObject()).renderer.enabled = false;
+				find("box").gameObject().renderer.enabled = false;
 				expect (match(find("box")).toBeHidden()).toPass();
-				((GameObject)find("box").gameObject()).renderer.enabled = true;
+				find("box").gameObject().renderer.enabled = true;
 				expect (match(find("box")).toBeHidden()).toFail();
 			}));
 
 			it("is not hidden", new SpecBlock(delegate () {
-				((GameObject)find("box").gameObject()).renderer.enabled = true;
+				find("box").gameObject().renderer.enabled = true;
 				expect (match(find("box")).not().toBeHidden()).toPass();
-				((GameObject)find("box").gameObject()).renderer.enabled = false;
+				find("box").gameObject().renderer.enabled = false;
 				expect (match(find("box")).not().toBeHidden()).toFail();
 			}));
 		}));
@@ -176,13 +176,13 @@ public class Specs : Gunpowder {
 		describe("toHaveColor", new SpecBlock(delegate () {
 			it("has the correct color", new SpecBlock(delegate () {
 				var obj = find("box");
-				((GameObject)obj.gameObject()).renderer.material.color = Color.red;
+				obj.gameObject().renderer.material.color = Color.red;
 				expect (match(obj).toHaveColor(Color.red)).toPass();
 			}));
 
 			it("does not have the correct color", new SpecBlock(delegate () {
 				var obj = find("box");
-				((GameObject)obj.gameObject()).renderer.material.color = Color.red;
+				obj.gameObject().renderer.material.color = Color.red;
 				expect (match(obj).toHaveColor(Color.blue)).toFail();
 			}));
 		}));
@@ -252,15 +252,15 @@ public class Specs : Gunpowder {
 		describe("moveTo", new SpecBlock(delegate () {
 			it("moves the object to the correct location", new SpecBlock(delegate () {
 				find("ball").moveTo(0, 3, 2);
-				expect(((GameObject)find("ball").gameObject()).transform.position.x).toEqual(0);
-				expect(((GameObject)find("ball").gameObject()).transform.position.y).toEqual(3);
-				expect(((GameObject)find("ball").gameObject()).transform.position.z).toEqual(2);
+				expect(find("ball").gameObject().transform.position.x).toEqual(0);
+				expect(find("ball").gameObject().transform.position.y).toEqual(3);
+				expect(find("ball").gameObject().transform.position.z).toEqual(2);
 			}));
 		}));
 
 		describe("waits", new SpecBlock(delegate () {
 			it("waits the specified time then runs the callback", new SpecBlock(delegate () {
-				((GameObject)find("cylinder").gameObject()).AddComponent(typeof(Rigidbody)); // make it fall through the floor
+				find("cylinder").gameObject().AddComponent(typeof(Rigidbody)); // make it fall through the floor
 				expect(find("plane")).toBeVisible();
 
 				waits(300, new ExpectationBlock(delegate () {
@@ -292,8 +292,8 @@ public class Specs : Gunpowder {
 
 	internal void DefineResetSceneSpecs () {
 		context("a spec finishes", new SpecBlock(delegate () {
-			var origBoxPos = ((GameObject)find("box").gameObject()).transform.position;
-			var origBallPos = ((GameObject)find("ball").gameObject()).transform.position;
+			var origBoxPos = find("box").gameObject().transform.position;
+			var origBallPos = find("ball").gameObject().transform.position;
 
 			it("moves the objects", new SpecBlock(delegate () {
 				find("box").moveTo(5, 5, 5);
