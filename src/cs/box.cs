@@ -3,7 +3,7 @@ public class box : UnityEngine.MonoBehaviour {
     public box() {
     }
     public virtual void Update() {
-        if (Boo.Lang.Runtime.RuntimeServices.ToBool(Gunpowder.Input.GetKey("h"))) this.GetComponent<UnityEngine.Renderer>().enabled = false;
+        if (Gunpowder.Input.GetKey("h")) this.GetComponent<UnityEngine.Renderer>().enabled = false;
     }
     public virtual void Main() {
     }
