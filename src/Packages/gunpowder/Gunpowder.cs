@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang.Runtime;
 using CompilerGenerated;
 
 namespace CompilerGenerated {
@@ -236,11 +235,11 @@ public class Gunpowder : MonoBehaviour {
 		}
 
 		public bool toBeTruthy () {
-			return check(RuntimeServices.ToBool(actual), "to be truthy");
+			return check(truthy(actual), "to be truthy");
 		}
 
 		public bool toBeFalsy () {
-			return check(!RuntimeServices.ToBool(actual), "to be falsy");
+			return check(!truthy(actual), "to be falsy");
 		}
 
 		public bool toExist () {
@@ -271,6 +270,11 @@ public class Gunpowder : MonoBehaviour {
 
 		public bool toFail () {
 			return check(!(bool)actual, "to fail");
+		}
+
+		// A bool is itself, null is false, anything else true.
+		static bool truthy (object value) {
+			return value is bool truth ? truth : value != null;
 		}
 
 		static bool number (object value) {
